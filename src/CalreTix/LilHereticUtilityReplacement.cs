@@ -3,7 +3,7 @@ using RoR2;
 using RoR2.Skills;
 using UnityEngine;
 
-namespace LilHeretic {
+namespace CalreTix.Skills {
     /// <summary>
     /// Entity state with an empty constructor; it defines no state behaviour of its own.
     /// </summary>
