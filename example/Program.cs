@@ -14,7 +14,9 @@ using Object = UnityEngine.Object;
 
 public static class Program
 {
-    public static readonly string[] SlotNames = { "primary", "secondary", "utility", "special" };
+    private static readonly string[] SlotNames = { "primary", "secondary", "utility", "special" };
+
+    public static readonly ItemDef[] LunarItems = { RoR2Content.Items.LunarPrimaryReplacement, RoR2Content.Items.LunarSecondaryReplacement, RoR2Content.Items.LunarUtilityReplacement, RoR2Content.Items.LunarSpecialReplacement };
 
     public static void Main(string[] args)
     {
@@ -35,8 +37,7 @@ public static class Program
         {
             Console.WriteLine($"{SlotNames[i]} {slots[i].skillNameToken}: max stock {slots[i].maxStock}, recharge stock {slots[i].rechargeStock}, recharge interval {slots[i].baseRechargeInterval} s");
         }
-        ItemDef[] items = { RoR2Content.Items.LunarPrimaryReplacement, RoR2Content.Items.LunarSecondaryReplacement, RoR2Content.Items.LunarUtilityReplacement, RoR2Content.Items.LunarSpecialReplacement };
-        Console.WriteLine("Items: " + string.Join(", ", items.Select(item => $"{item.name} {characterBody.inventory.GetItemCount(item)}")));
+        Console.WriteLine("Items: " + string.Join(", ", LunarItems.Select(item => $"{item.name} {characterBody.inventory.GetItemCount(item)}")));
         Console.WriteLine("Utility used:");
         UseUtility(body);
         Step(body, 3);

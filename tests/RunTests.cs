@@ -11,8 +11,6 @@ using Xunit;
 
 public class RunTests
 {
-    private static readonly ItemDef[] LunarItems = { RoR2Content.Items.LunarPrimaryReplacement, RoR2Content.Items.LunarSecondaryReplacement, RoR2Content.Items.LunarUtilityReplacement, RoR2Content.Items.LunarSpecialReplacement };
-
     private static SkillDef GameSkill(string skillName)
     {
         return SkillCatalog.GetSkillDef(SkillCatalog.FindSkillIndexByName(skillName));
@@ -36,7 +34,7 @@ public class RunTests
         CharacterBody body = SpawnAndStep(new[] { 1, 1, 1 });
         SkillLocator skills = body.skillLocator;
         Assert.All(new[] { skills.primary, skills.secondary, skills.utility }, slot => Assert.Same(GameSkill("Squawk"), slot.skillDef));
-        Assert.Equal(new[] { 1, 1, 1, 0 }, LunarItems.Select(body.inventory.GetItemCount));
+        Assert.Equal(new[] { 1, 1, 1, 0 }, Program.LunarItems.Select(body.inventory.GetItemCount));
     }
 
     [Fact]
@@ -48,7 +46,7 @@ public class RunTests
         Assert.Equal("Darksneak", skills.utility.skillNameToken);
         Assert.Same(GameSkill("LunarDetonatorSpecialReplacement"), skills.special.skillDef);
 
-        SkillLocator holding = SpawnAndStep(new int[0], LunarItems).skillLocator;
+        SkillLocator holding = SpawnAndStep(new int[0], Program.LunarItems).skillLocator;
         Assert.Equal(new[] { "Hungry Stare", "Cutting Storm", "Darksneak", "Fall Apart" }, Program.Slots(holding).Select(slot => slot.skillNameToken));
     }
 
@@ -88,7 +86,7 @@ public class RunTests
         Assert.Equal((6, 6, 1f), (skills.primary.maxStock, skills.primary.rechargeStock, skills.primary.baseRechargeInterval));
         Assert.Equal((5f, 8f), (skills.secondary.baseRechargeInterval, skills.special.baseRechargeInterval));
 
-        foreach (ItemDef item in LunarItems)
+        foreach (ItemDef item in Program.LunarItems)
         {
             body.inventory.GiveItem(item, 2);
         }
