@@ -54,7 +54,7 @@ namespace LilHeretic
             myCharacter.GetComponent<CameraTargetParams>().cameraParams.pivotVerticalOffset = 1f;
 
             // Display Setup Start =======================================================================================================================================
-            GameObject displayPrefab = PrefabAPI.InstantiateClone(model, "Prefabs/Custom/LilHereticBody");
+            GameObject displayPrefab = PrefabAPI.InstantiateClone(model, "Prefabs/Custom/LilHereticDisplay");
             displayPrefab.transform.localScale = Vector3.one * 0.5f;
             // The selection screen display gets a NetworkIdentity so it can exist as a networked
             // prefab clone.
