@@ -143,10 +143,10 @@ namespace CalreTix
                 lilHereticModel.transform.Translate(new Vector3(0, 0, 0));
 
                 //Modify Camera
-                var c = lilHereticBody.GetComponent<CameraTargetParams>().cameraParams = new CharacterCameraParams();
+                var cameraParams = lilHereticBody.GetComponent<CameraTargetParams>().cameraParams = new CharacterCameraParams();
                 // The camera sits 2 units up and 9 units behind the pivot.
-                c.data.idealLocalCameraPos = new Vector3(0f, 2f, -9f);
-                c.data.pivotVerticalOffset = 0f;
+                cameraParams.data.idealLocalCameraPos = new Vector3(0f, 2f, -9f);
+                cameraParams.data.pivotVerticalOffset = 0f;
 
                 //Modify Settings
                 lilHereticBody.GetComponent<SetStateOnHurt>().canBeHitStunned = false;
