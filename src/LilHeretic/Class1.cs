@@ -72,7 +72,7 @@ namespace LilHeretic
 
             // This is a single default skin with no mesh, ghost or minion replacements. It reuses
             // the model's base renderer infos unchanged.
-            SkinDef masterySkin = LoadoutAPI.CreateNewSkinDef(new LoadoutAPI.SkinDefInfo
+            SkinDef defaultSkin = LoadoutAPI.CreateNewSkinDef(new LoadoutAPI.SkinDefInfo
             {
                 BaseSkins = Array.Empty<SkinDef>(),
                 GameObjectActivations = Array.Empty<SkinDef.GameObjectActivation>(),
@@ -86,22 +86,22 @@ namespace LilHeretic
                 RootObject = skinmodel,
             }); // Created "Default" Skin Def.
             // Replacing the array leaves this skin as the only one, at index 0.
-            skinController.skins = new SkinDef[] { masterySkin }; // Assign Skin Def to Skin Controller.
+            skinController.skins = new SkinDef[] { defaultSkin }; // Assign Skin Def to Skin Controller.
 
             // Skill Setup Start ==========================================================================================================================================
-            GenericSkill[] toremove = myCharacter.GetComponentsInChildren<GenericSkill>();
-            foreach (GenericSkill i in toremove)
+            GenericSkill[] oldSkills = myCharacter.GetComponentsInChildren<GenericSkill>();
+            foreach (GenericSkill skill in oldSkills)
             {
                 // DestroyImmediate removes them at once. Destroy would wait until the end of the
                 // frame, so the old components would still be found next to the new ones.
-                DestroyImmediate(i);
+                DestroyImmediate(skill);
             }
-            SkillLocator SkillL = myCharacter.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = myCharacter.GetComponent<SkillLocator>();
             // allSkills still holds the destroyed components, so it is emptied through reflection.
             // It is private and no longer matches the components on the body.
-            Reflection.SetFieldValue(SkillL, "allSkills", new GenericSkill[0]);
+            Reflection.SetFieldValue(skillLocator, "allSkills", new GenericSkill[0]);
             // Primary Skill
-            SkillL.primary = myCharacter.AddComponent<GenericSkill>();  // AddComponent Generic Skill moved here because we don't want the initial DestroyImmediate to delete it.
+            skillLocator.primary = myCharacter.AddComponent<GenericSkill>();  // AddComponent Generic Skill moved here because we don't want the initial DestroyImmediate to delete it.
             SkillFamily primarySkillFamily = ScriptableObject.CreateInstance<SkillFamily>();
             // The array holds one entry, which stays null until the default variant is written
             // into index 0 further down.
@@ -109,25 +109,25 @@ namespace LilHeretic
             LoadoutAPI.AddSkillFamily(primarySkillFamily);
             // The family is assigned to the private backing field through reflection. Below it is
             // read back only through the skillFamily property.
-            Reflection.SetFieldValue(SkillL.primary, "_skillFamily", primarySkillFamily);
+            Reflection.SetFieldValue(skillLocator.primary, "_skillFamily", primarySkillFamily);
             // Secondary Skill
-            SkillL.secondary = myCharacter.AddComponent<GenericSkill>();
+            skillLocator.secondary = myCharacter.AddComponent<GenericSkill>();
             SkillFamily secondarySkillFamily = ScriptableObject.CreateInstance<SkillFamily>();
             secondarySkillFamily.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(secondarySkillFamily);
-            Reflection.SetFieldValue(SkillL.secondary, "_skillFamily", secondarySkillFamily);
+            Reflection.SetFieldValue(skillLocator.secondary, "_skillFamily", secondarySkillFamily);
             // Utility Skill
-            SkillL.utility = myCharacter.AddComponent<GenericSkill>();
+            skillLocator.utility = myCharacter.AddComponent<GenericSkill>();
             SkillFamily utilitySkillFamily = ScriptableObject.CreateInstance<SkillFamily>();
             utilitySkillFamily.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(utilitySkillFamily);
-            Reflection.SetFieldValue(SkillL.utility, "_skillFamily", utilitySkillFamily);
+            Reflection.SetFieldValue(skillLocator.utility, "_skillFamily", utilitySkillFamily);
             // Special Skill
-            SkillL.special = myCharacter.AddComponent<GenericSkill>();
+            skillLocator.special = myCharacter.AddComponent<GenericSkill>();
             SkillFamily specialSkillFamily = ScriptableObject.CreateInstance<SkillFamily>();
             specialSkillFamily.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(specialSkillFamily);
-            Reflection.SetFieldValue(SkillL.special, "_skillFamily", specialSkillFamily);
+            Reflection.SetFieldValue(skillLocator.special, "_skillFamily", specialSkillFamily);
 
             // Balancing and Positions Start =============================================================================================================================
             CharacterBody body = myCharacter.GetComponent<CharacterBody>();
@@ -179,7 +179,7 @@ namespace LilHeretic
 
             // The palette must have exactly ten entries, one for each digit 0–9 in the pixel
             // strings. Index 9 has zero alpha and draws as transparent.
-            Color[] palcol_ = new Color[] // Palette referenced by the digits of the pixel strings below.
+            Color[] palette = new Color[] // Palette referenced by the digits of the pixel strings below.
                 {
                     new Color(0.0f,0.0f,0.0f),   // 0 Outline [Black]
                     new Color(0.3f,0.0f,0.3f),   // 1 Ridge Outline
@@ -229,33 +229,33 @@ namespace LilHeretic
             tex5.wrapMode = TextureWrapMode.Clamp;
             tex6.wrapMode = TextureWrapMode.Clamp;
             tex7.wrapMode = TextureWrapMode.Clamp;
-            // pixars is the column, pixline is the texture row, and line is the running digit
-            // index shared by all seven strings.
-            int pixars = 0; // Stored data for pixel numbers to increment, Line is for string marker.
-            int pixline = 0;
-            int line = 0;
+            // column and row place the pixel in the texture, and digit is the running index
+            // shared by all seven strings.
+            int column = 0; // Stored data for pixel numbers to increment, digit is for string marker.
+            int row = 0;
+            int digit = 0;
             // Texture2D row 0 is the bottom row, so the first 16 digits of each string fill the
             // bottom row of the texture.
-            while (pixline < 16)     // This reads 16 lines.
+            while (row < 16)     // This reads 16 lines.
             {
-                pixars = 0;
-                while (pixars < 16)  // Reads 16 digits per line and stores it into pixars.
+                column = 0;
+                while (column < 16)  // Reads 16 digits per line and stores it into column.
                 {
                     // Any character other than a digit makes int.Parse throw a FormatException,
                     // and Awake stops there.
-                    tex1.SetPixel(pixars, pixline, palcol_[int.Parse(pixline1.Substring(line, 1))]); // CN-PAL[Char to Int(Substring(index, 1))]
-                    tex2.SetPixel(pixars, pixline, palcol_[int.Parse(pixline2.Substring(line, 1))]);
-                    tex3.SetPixel(pixars, pixline, palcol_[int.Parse(pixline3.Substring(line, 1))]);
-                    tex4.SetPixel(pixars, pixline, palcol_[int.Parse(pixline4.Substring(line, 1))]);
-                    tex5.SetPixel(pixars, pixline, palcol_[int.Parse(pixline5.Substring(line, 1))]);
-                    tex6.SetPixel(pixars, pixline, palcol_[int.Parse(pixline6.Substring(line, 1))]);
-                    tex7.SetPixel(pixars, pixline, palcol_[int.Parse(pixline7.Substring(line, 1))]);
-                    // line is never reset inside the outer loop, so after row r column c it reads
+                    tex1.SetPixel(column, row, palette[int.Parse(pixline1.Substring(digit, 1))]); // CN-PAL[Char to Int(Substring(index, 1))]
+                    tex2.SetPixel(column, row, palette[int.Parse(pixline2.Substring(digit, 1))]);
+                    tex3.SetPixel(column, row, palette[int.Parse(pixline3.Substring(digit, 1))]);
+                    tex4.SetPixel(column, row, palette[int.Parse(pixline4.Substring(digit, 1))]);
+                    tex5.SetPixel(column, row, palette[int.Parse(pixline5.Substring(digit, 1))]);
+                    tex6.SetPixel(column, row, palette[int.Parse(pixline6.Substring(digit, 1))]);
+                    tex7.SetPixel(column, row, palette[int.Parse(pixline7.Substring(digit, 1))]);
+                    // digit is never reset inside the outer loop, so after row r column c it reads
                     // digit r × 16 + c. For example, row 2 column 3 reads digit 35.
-                    line++;
-                    pixars++;
+                    digit++;
+                    column++;
                 }
-                pixline++;
+                row++;
             }
             // APPLY COLORS.
             tex1.Apply();
@@ -462,10 +462,10 @@ namespace LilHeretic
 
             // These are the same families that were assigned through reflection above, read back
             // through the property.
-            SkillFamily primarySkills = SkillL.primary.skillFamily;
-            SkillFamily secondarySkills = SkillL.secondary.skillFamily;
-            SkillFamily utilitySkills = SkillL.utility.skillFamily;
-            SkillFamily specialSkills = SkillL.special.skillFamily;
+            SkillFamily primarySkills = skillLocator.primary.skillFamily;
+            SkillFamily secondarySkills = skillLocator.secondary.skillFamily;
+            SkillFamily utilitySkills = skillLocator.utility.skillFamily;
+            SkillFamily specialSkills = skillLocator.special.skillFamily;
 
             // Index 0 is the default pick for each slot. The ViewablesCatalog node is keyed by the
             // name token with no new-item marker.
